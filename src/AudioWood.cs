@@ -26,7 +26,7 @@ public class AudioWood : MonoBehaviour {
                 // Slow impacts under 2 units of speed scale the volume down, e.g. speed 0.5 gives
                 // a quarter of the volume when it starts at 1.
                 if(speed<2f)
-                    audio.volume*=speed;
+                    audio.volume*=speed/2f;
 
                 PlayWoodWood();
             

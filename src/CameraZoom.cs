@@ -42,8 +42,8 @@ public class CameraZoom : MonoBehaviour {
         // Pulls the camera in by 0.01 per step until the raycast from the player is clear; this
         // runs in one frame, so a view that stays blocked keeps the loop going.
         while(ViewBlocked()) {
-            offset-=0.01f;
-            realOffset-=0.01f;
+            offset+=0.01f;
+            realOffset+=0.01f;
             UpdateCamPos();
         }
 
