@@ -90,6 +90,7 @@ public class Host
     {
         a.SendMessage("OnCollisionEnter", new Collision(b.GetComponent<Collider>(), new Vector3(speed, 0, 0)));
         b.SendMessage("OnCollisionEnter", new Collision(a.GetComponent<Collider>(), new Vector3(-speed, 0, 0)));
+        AudioSource.Mix();
     }
 
     void Show()

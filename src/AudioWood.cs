@@ -30,7 +30,8 @@ public class AudioWood : MonoBehaviour {
 
                 PlayWoodWood();
             
-            // The volume is reset after playing so the next collision starts from full volume.
+            // The volume is reset after playing so the next collision starts from full volume; the
+            // clip keeps the lowered volume as its own scale.
             audio.volume = 1f;
         }
         
@@ -43,7 +44,7 @@ public class AudioWood : MonoBehaviour {
         // Skips the clip while the shared source is still playing, so rapid collisions do not
         // stack sounds.
         if(!audio.isPlaying)
-            audio.PlayOneShot(woodWood[index]);
+            audio.PlayOneShot(woodWood[index], audio.volume);
     }
 
 

@@ -39,9 +39,10 @@ public class CameraZoom : MonoBehaviour {
             realOffset=Follow(realOffset,offset,zoomFollowSpeed);
         }
 
-        // Pulls the camera in by 0.01 per step until the raycast from the player is clear; this
-        // runs in one frame, so a view that stays blocked keeps the loop going.
-        while(ViewBlocked()) {
+        // Pulls the camera in by 0.01 per step until the raycast from the player is clear, all in
+        // one frame; it stops once the camera reaches the player, so a view that stays blocked
+        // cannot hold the frame.
+        while(ViewBlocked() && realOffset<0f) {
             offset+=0.01f;
             realOffset+=0.01f;
             UpdateCamPos();

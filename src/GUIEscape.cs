@@ -35,9 +35,9 @@ public class GUIEscape : MonoBehaviour {
     void OnGUI() {
         Vector2 mousePos = CalcMousePos(Input.mousePosition);
 
-        // Clicks are checked against the rects from the previous OnGUI pass, which are only built
-        // while the step is "Escape".
-        if(Input.GetMouseButtonDown(0)) {
+        // Clicks count only while the dialog is open, and are checked against the rects from the
+        // previous OnGUI pass, which are only built while the step is "Escape".
+        if(Input.GetMouseButtonDown(0) && main.step == "Escape") {
             if(rectYes.Contains(mousePos))
                 Application.LoadLevel(0);
             if(rectNo.Contains(mousePos))

@@ -100,15 +100,16 @@ public class Main : MonoBehaviour {
 	}
 	void UpdateCurrentStep()
 	{
-		// Holding Tab shows the scoreboard; releasing it returns to whatever step was active.
-		if(Input.GetKeyDown(KeyCode.Tab))
+		// Holding Tab shows the scoreboard; releasing it returns to whatever step was active. Like
+		// Escape below, it leaves a step already parked in storeStep alone.
+		if(Input.GetKeyDown(KeyCode.Tab) && storeStep=="")
 		{
 			Screen.lockCursor = true;
 			storeStep=step;
 			step="Results";
 			
 		}
-		if(Input.GetKeyUp(KeyCode.Tab))
+		if(Input.GetKeyUp(KeyCode.Tab) && step!="Escape")
 			BackToStoreStep();
 			
 		// Only enters the Escape step when no overlay is already parked in storeStep, so the saved
@@ -312,7 +313,10 @@ public class Main : MonoBehaviour {
 	
 	void UpdateResults()
 	{
-		CheckFallenPins();
+		// While Tab shows this step over another one, the pins are left as they lie, so a throw
+		// still being watched keeps its fallen pins.
+		if(storeStep=="")
+			CheckFallenPins();
 		if(Input.GetKey(KeyCode.Return) && storeStep=="")
 			EndResults();
 	}
@@ -536,6 +540,8 @@ public class Main : MonoBehaviour {
 	IEnumerator StartWatchingIn(float delay){
 		
 		yield return new WaitForSeconds(delay);
+		// Waits while Tab or Escape has a step parked, so releasing them cannot restore it over this one.
+		while(storeStep!="") yield return null;
 		
 		step="Watching";
 		
@@ -546,6 +552,7 @@ public class Main : MonoBehaviour {
 	IEnumerator StartResultsIn(float delay){
 		
 		yield return new WaitForSeconds(delay);
+		while(storeStep!="") yield return null;
 		
 		mouseLook.enabled=false;
 		player.enabled=false;
@@ -583,6 +590,7 @@ public class Main : MonoBehaviour {
 	IEnumerator StartFinalResultsIn(float delay){
 		
 		yield return new WaitForSeconds(delay);
+		while(storeStep!="") yield return null;
 		
 		finalScoreBoard=true;
 		

@@ -23,6 +23,7 @@ public class PinMovement : MonoBehaviour {
 	{
 		startRotation=transform.rotation;
 		startPosition=transform.position;
+		earlierPos=transform.position;
 		height=collider.bounds.size.y;
 		halfWidth=collider.bounds.extents.x;
 		startColor=renderer.material.color;

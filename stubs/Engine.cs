@@ -35,6 +35,7 @@ namespace UnityEngine
                     Resume(r.routine);
             GUI.BeginFrame();
             Each("OnGUI");
+            AudioSource.Mix();
             Input.EndFrame();
         }
 

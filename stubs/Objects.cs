@@ -200,10 +200,20 @@ namespace UnityEngine
 
         public bool isPlaying => Time.time < playingUntil;
 
-        public void PlayOneShot(AudioClip clip)
+        static readonly List<(AudioSource source, AudioClip clip, float scale)> starting = new List<(AudioSource, AudioClip, float)>();
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
-            Console.WriteLine("play " + clip.name + " at volume " + volume.ToString("0.###", CultureInfo.InvariantCulture));
+            starting.Add((this, clip, volumeScale));
             playingUntil = Time.time + clip.length;
+        }
+
+        /// <summary>Host: the mixer's pass at the end of a frame; the clips started since are heard at their source's volume then.</summary>
+        public static void Mix()
+        {
+            foreach (var (source, clip, scale) in starting)
+                Console.WriteLine("play " + clip.name + " at volume " + (source.volume * scale).ToString("0.###", CultureInfo.InvariantCulture));
+            starting.Clear();
         }
     }
 

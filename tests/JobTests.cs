@@ -131,6 +131,15 @@ public class JobTests
         Assert.Contains("texture scoreBG", game.Do("show"));
         game.Do("release Tab\nframes 1");
         Assert.Equal("Throwing", game.Main.step);
+
+        // Held while the stick still slides and while the scoreboard comes up, the throw keeps its pin and goes on.
+        game.Do("axis Mouse Y 30\nframes 10\nrelease Mouse0\nrelease Mouse1\naxis Mouse Y 0\nframes 1");
+        game.Main.moelkky.rigidbody.velocity = new Vector3(1, 0, 0);
+        game.Do("frames 55\ntopple 7\npress Tab\nframes 30\nrelease Tab\nframes 1");
+        game.Main.moelkky.rigidbody.velocity = Vector3.zero;
+        Assert.Contains("7 points!", game.Do("frames 1\nshow"));
+        game.Do("press Tab\nframes 100\nrelease Tab\nframes 1");
+        Assert.Equal("Results", game.Main.step);
     }
 
     [Fact]
@@ -141,6 +150,11 @@ public class JobTests
         Assert.Contains("texture noNormal 532,384 96x64", game.Do("tap Escape\nshow"));
         game.Do("click 580 410");
         Assert.Equal("Walking", game.Main.step);
+        game.Do("tap Escape\ntap Tab");
+        Assert.Equal("Escape", game.Main.step);
+        game.Do("click 580 410");
+        Assert.Equal("Walking", game.Main.step);
+        Assert.DoesNotContain("level", game.Do("click 440 410"));
         Assert.Contains("level 0", game.Do("tap Escape\nclick 440 410"));
     }
 
