@@ -17,12 +17,12 @@ public class AudioWood : MonoBehaviour {
 
     void OnCollisionEnter(Collision collision) {
          
-        string bla = collision.collider.tag;
+        string otherTag = collision.collider.tag;
         float speed = collision.relativeVelocity.magnitude;
 
         
       
-        if (bla == "pin" || bla=="moelkky") {
+        if (otherTag == "pin" || otherTag=="moelkky") {
                 // Slow impacts under 2 units of speed scale the volume down, e.g. speed 0.5 gives
                 // a quarter of the volume when it starts at 1.
                 if(speed<2f)

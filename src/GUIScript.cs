@@ -272,21 +272,21 @@ public class GUIScript : MonoBehaviour {
             for(int j=-1;j<main.scoreBoardCols;j++) {
                 Rect r=new Rect(j*scoreDistX*width+scoreOffsetX*width,i*scoreDistY*height+scoreOffsetY*height,0,0);
                 if(j!=-1) {
-                    string sh=main.playerScore[j,i].ToString();
+                    string cellText=main.playerScore[j,i].ToString();
                     // A score of -1 is shown blank and a score of 0 is shown as "X", a miss.
-                    if(sh=="-1")
-                        sh=string.Empty;
-                    if(sh=="0")
-                        sh="X";
-                    if(sh==null) {
+                    if(cellText=="-1")
+                        cellText=string.Empty;
+                    if(cellText=="0")
+                        cellText="X";
+                    if(cellText==null) {
                         Debug.Log(j);
                         Debug.Log(i);
                     }
                     // Only the last roundCount columns are shown; earlier columns are blanked.
                     if(j<main.scoreBoardCols-main.roundCount) {
-                        sh=string.Empty;
+                        cellText=string.Empty;
                     }
-                    GUI.Label(r,sh,myStyle);
+                    GUI.Label(r,cellText,myStyle);
                 }
                 else {
                     // The name is moved 30 pixels left of its column position.
