@@ -347,7 +347,7 @@ public class GUIScript : MonoBehaviour {
             GUI.SetNextControlName("Nothing");
             // This zero-size button only exists to give focus a named target; its result is
             // unused.
-            bool dummy=GUI.Button(new Rect(0,0,0,0), string.Empty);
+            GUI.Button(new Rect(0,0,0,0), string.Empty);
 
             DrawNameBoxes();
         }
@@ -428,8 +428,7 @@ public class GUIScript : MonoBehaviour {
             p=1;
             Debug.Log("Power high of range");
         }
-        float ret=pushHeight*p;
-        return ret;
+        return pushHeight*p;
     }
 
     private Vector2 CalcMousePos(Vector3 v) {
