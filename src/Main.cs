@@ -560,7 +560,7 @@ public class Main : MonoBehaviour {
 		moelkky.GoToPlayer();
 		step="Results";
 		
-		// ActivePlayerScore already includes this throw, since AddScore ran first.
+		// ActivePlayerScore reads the total before this throw, so adding the throw's score gives the new one.
 		if(ActivePlayerScore()+score==50){
 			winner=activePlayer;
 			step="Winner";
