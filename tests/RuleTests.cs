@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, through the example host.</summary>
+/// <summary>The rules the gameplay rests on, through the example host.</summary>
 public class RuleTests
 {
     [Theory]

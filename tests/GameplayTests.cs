@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of DESIGN.md, through the example host.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, through the example host.</summary>
+public class GameplayTests
 {
     [Theory]
     [InlineData("click 512 300", "level 1")]
